@@ -1,0 +1,50 @@
+using Newtonsoft.Json;
+
+namespace GarraTix
+{
+    /// <summary>
+    /// Shop product as returned in cart entries; properties without JsonProperty map by their own
+    /// name.
+    /// </summary>
+    public class Product
+    {
+        [JsonProperty(PropertyName = "code")]
+        public string Code { get; set; }
+
+        [JsonProperty(PropertyName = "name")]
+        public string Name { get; set; }
+
+        public string Description { get; set; }
+
+        public string Manufacturer { get; set; }
+
+        public bool IsMultiDimensional { get; set; }
+
+        [JsonProperty(PropertyName = "purchasable")]
+        public bool Purchasable { get; set; }
+
+        [JsonProperty(PropertyName = "availableForPickup")]
+        public bool AvailableForPickup { get; set; }
+
+        /// <summary>
+        /// Newtonsoft treats this dotted name as one literal key, not a path into a nested stock
+        /// object.
+        /// </summary>
+        [JsonProperty(PropertyName = "stock.stockLevel")]
+        public int StockLevel { get; set; }
+
+        [JsonProperty(PropertyName = "url")]
+        public string Uri { get; set; }
+
+        [JsonProperty(PropertyName = "baseProduct")]
+        public string BaseProductCode { get; set; }
+
+        public string[] CatalogCategories { get; set; }
+
+        /// <summary>
+        /// Filled from the shop's minimum order quantity, not from an ordered amount.
+        /// </summary>
+        [JsonProperty(PropertyName = "minOrderQuantity")]
+        public int Quantity { get; set; }
+    }
+}
