@@ -85,6 +85,10 @@ namespace GarraTix
             this.StatusListBox = new System.Windows.Forms.ListBox();
             this.HelpToolStripMenuItem = new System.Windows.Forms.ToolStripMenuItem();
             this.HelpAboutToolStripMenuItem = new System.Windows.Forms.ToolStripMenuItem();
+            this.DebugToolStripMenuItem = new System.Windows.Forms.ToolStripMenuItem();
+            this.DebugGetCustomerCartsToolStripMenuItem = new System.Windows.Forms.ToolStripMenuItem();
+            this.DebugSearchArticlesToolStripMenuItem = new System.Windows.Forms.ToolStripMenuItem();
+            this.DebugGetCustomerCurrentCartToolStripMenuItem = new System.Windows.Forms.ToolStripMenuItem();
             ((System.ComponentModel.ISupportInitialize)(this.LogoPictureBox)).BeginInit();
             ((System.ComponentModel.ISupportInitialize)(this.ScanShopLogoPictureBox)).BeginInit();
             ((System.ComponentModel.ISupportInitialize)(this.TopBarPictureBox)).BeginInit();
@@ -177,16 +181,19 @@ namespace GarraTix
             // 
             this.SortOrderByArticleAscendingToolStripMenuItem.Name = "SortOrderByArticleAscendingToolStripMenuItem";
             resources.ApplyResources(this.SortOrderByArticleAscendingToolStripMenuItem, "SortOrderByArticleAscendingToolStripMenuItem");
+            this.SortOrderByArticleAscendingToolStripMenuItem.Click += new System.EventHandler(this.SortOrderByArticleAscendingToolStripMenuItem_Click);
             // 
             // SortOrderByArticleDescendingToolStripMenuItem
             // 
             this.SortOrderByArticleDescendingToolStripMenuItem.Name = "SortOrderByArticleDescendingToolStripMenuItem";
             resources.ApplyResources(this.SortOrderByArticleDescendingToolStripMenuItem, "SortOrderByArticleDescendingToolStripMenuItem");
+            this.SortOrderByArticleDescendingToolStripMenuItem.Click += new System.EventHandler(this.SortOrderByArticleDescendingToolStripMenuItem_Click);
             // 
             // SortOrderByArticleOrderScannerToolStripMenuItem
             // 
             this.SortOrderByArticleOrderScannerToolStripMenuItem.Name = "SortOrderByArticleOrderScannerToolStripMenuItem";
             resources.ApplyResources(this.SortOrderByArticleOrderScannerToolStripMenuItem, "SortOrderByArticleOrderScannerToolStripMenuItem");
+            this.SortOrderByArticleOrderScannerToolStripMenuItem.Click += new System.EventHandler(this.SortOrderByArticleOrderScannerToolStripMenuItem_Click);
             // 
             // DeleteSelectedPositionsToolStripMenuItem
             // 
@@ -271,7 +278,8 @@ namespace GarraTix
             resources.ApplyResources(this.MainMenuMenuStrip, "MainMenuMenuStrip");
             this.MainMenuMenuStrip.Items.AddRange(new System.Windows.Forms.ToolStripItem[] {
             this.FileToolStripMenuItem,
-            this.HelpToolStripMenuItem});
+            this.HelpToolStripMenuItem,
+            this.DebugToolStripMenuItem});
             this.MainMenuMenuStrip.Name = "MainMenuMenuStrip";
             // 
             // FileToolStripMenuItem
@@ -470,6 +478,33 @@ namespace GarraTix
             resources.ApplyResources(this.HelpAboutToolStripMenuItem, "HelpAboutToolStripMenuItem");
             this.HelpAboutToolStripMenuItem.Click += new System.EventHandler(this.HelpAboutToolStripMenuItem_Click);
             // 
+            // DebugToolStripMenuItem
+            // 
+            this.DebugToolStripMenuItem.DropDownItems.AddRange(new System.Windows.Forms.ToolStripItem[] {
+            this.DebugGetCustomerCartsToolStripMenuItem,
+            this.DebugSearchArticlesToolStripMenuItem,
+            this.DebugGetCustomerCurrentCartToolStripMenuItem});
+            this.DebugToolStripMenuItem.Name = "DebugToolStripMenuItem";
+            resources.ApplyResources(this.DebugToolStripMenuItem, "DebugToolStripMenuItem");
+            // 
+            // DebugGetCustomerCartsToolStripMenuItem
+            // 
+            this.DebugGetCustomerCartsToolStripMenuItem.Name = "DebugGetCustomerCartsToolStripMenuItem";
+            resources.ApplyResources(this.DebugGetCustomerCartsToolStripMenuItem, "DebugGetCustomerCartsToolStripMenuItem");
+            this.DebugGetCustomerCartsToolStripMenuItem.Click += new System.EventHandler(this.DebugGetCustomerCartsToolStripMenuItem_Click);
+            // 
+            // DebugSearchArticlesToolStripMenuItem
+            // 
+            this.DebugSearchArticlesToolStripMenuItem.Name = "DebugSearchArticlesToolStripMenuItem";
+            resources.ApplyResources(this.DebugSearchArticlesToolStripMenuItem, "DebugSearchArticlesToolStripMenuItem");
+            this.DebugSearchArticlesToolStripMenuItem.Click += new System.EventHandler(this.DebugSearchArticlesToolStripMenuItem_Click);
+            // 
+            // DebugGetCustomerCurrentCartToolStripMenuItem
+            // 
+            this.DebugGetCustomerCurrentCartToolStripMenuItem.Name = "DebugGetCustomerCurrentCartToolStripMenuItem";
+            resources.ApplyResources(this.DebugGetCustomerCurrentCartToolStripMenuItem, "DebugGetCustomerCurrentCartToolStripMenuItem");
+            this.DebugGetCustomerCurrentCartToolStripMenuItem.Click += new System.EventHandler(this.DebugGetCustomerCurrentCartToolStripMenuItem_Click);
+            // 
             // MainForm
             // 
             resources.ApplyResources(this, "$this");
@@ -565,5 +600,9 @@ namespace GarraTix
         private System.Windows.Forms.ToolStripMenuItem ChangeCostCenterToolStripMenuItem;
         private System.Windows.Forms.ToolStripMenuItem HelpToolStripMenuItem;
         private System.Windows.Forms.ToolStripMenuItem HelpAboutToolStripMenuItem;
+        private System.Windows.Forms.ToolStripMenuItem DebugToolStripMenuItem;
+        private System.Windows.Forms.ToolStripMenuItem DebugGetCustomerCartsToolStripMenuItem;
+        private System.Windows.Forms.ToolStripMenuItem DebugSearchArticlesToolStripMenuItem;
+        private System.Windows.Forms.ToolStripMenuItem DebugGetCustomerCurrentCartToolStripMenuItem;
     }
 }

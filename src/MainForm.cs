@@ -385,6 +385,7 @@ namespace GarraTix
                 }
                 if (ShopCarts.ContainsKey(customerCurrentCart.Id))
                 {
+                    ShopCarts[customerCurrentCart.Id] = customerCurrentCart;
                     DisplayShopCart(customerCurrentCart.Id);
                 }
             }
@@ -438,14 +439,47 @@ namespace GarraTix
         /// </summary>
         private void DeleteSelectedPositionsToolStripMenuItem_Click(object sender, EventArgs e)
         {
-            foreach(ListViewItem item in ScannedPositionsListView.Items)
+            foreach(ListViewItem item in ScannedPositionsListView.SelectedItems.Cast<ListViewItem>().ToList())
             {
-                if(item.Selected)
-                {
-                    ScannedPositions.RemoveAt(item.Index);
-                    ScannedPositionsListView.Items.Remove(item);
-                }
+                ScannedPositions.Remove((ScanPosition)item.Tag);
+                ScannedPositionsListView.Items.Remove(item);
             }
+        }
+
+
+
+
+        /// <summary>
+        /// Sort positions by article number ascending
+        /// </summary>
+        private void SortOrderByArticleAscendingToolStripMenuItem_Click(object sender, EventArgs e)
+        {
+            ScannedPositionsListView.Sorting = SortOrder.Ascending;
+            FillScannedPositions();
+        }
+
+
+
+
+        /// <summary>
+        /// Sort positions by article number descending
+        /// </summary>
+        private void SortOrderByArticleDescendingToolStripMenuItem_Click(object sender, EventArgs e)
+        {
+            ScannedPositionsListView.Sorting = SortOrder.Descending;
+            FillScannedPositions();
+        }
+
+
+
+
+        /// <summary>
+        /// Show positions in the order read from the scanner
+        /// </summary>
+        private void SortOrderByArticleOrderScannerToolStripMenuItem_Click(object sender, EventArgs e)
+        {
+            ScannedPositionsListView.Sorting = SortOrder.None;
+            FillScannedPositions();
         }
 
 
@@ -681,7 +715,7 @@ namespace GarraTix
             {
                 foreach (var shopCart in ShopCarts)
                 {
-                    foreach (TabPage tabPage in PositionsTabControl.TabPages)
+                    foreach (TabPage tabPage in PositionsTabControl.TabPages.Cast<TabPage>().ToList())
                     {
                         if ((string)tabPage.Tag == shopCart.Value.Id)
                         {
@@ -832,6 +866,15 @@ namespace GarraTix
                 ScanPositionList scanPositionList = new ScanPositionList();
 
 
+                if (PositionsTabControl.TabPages.Count < 2)
+                {
+                    if (!await this.ShopService.CreateUserCart())
+                    {
+                        return;
+                    }
+                    await GetAndDisplayCurrentCart();
+                }
+
                 if (PositionsTabControl.TabPages.Count > 1)
                 {
                     string cartId = (string)PositionsTabControl.TabPages[1].Tag;
@@ -849,10 +892,6 @@ namespace GarraTix
                         await UpdateCurrentCart();
                     }
                     PositionsTabControl.SelectedIndex = 1;
-                }
-                else
-                {
-                    Console.WriteLine("To be implemented");
                 }
             }
         }
@@ -985,7 +1024,7 @@ namespace GarraTix
 
                 if (await this.ShopService.DeleteProductsFromCart((string)tabPage.Tag, positionNumbers.ToArray()))
                 {
-                    foreach (Object lvCartPosition in listView.SelectedItems)
+                    foreach (Object lvCartPosition in listView.SelectedItems.Cast<ListViewItem>().ToList())
                     {
                         listView.Items.Remove((ListViewItem)lvCartPosition);
                     }
@@ -1412,7 +1451,7 @@ namespace GarraTix
                 }
                 else
                 {
-                    if (ShopCarts == null)
+                    if (ShopCarts == null || ShopCarts.Count == 0)
                     {
                         if (!await this.ShopService.CreateUserCart())
                         {

@@ -15,7 +15,7 @@ namespace GarraTix
         /// <summary>
         /// Any error is only logged, so a missing key leaves the layout unsaved without failing.
         /// </summary>
-        public static void SaveFormPosition(Form f)
+        public static void SaveFormPosition(this Form f)
         {
             string settingsKeyLocation = f.Name + "_Location";
             string settingsKeySize = f.Name + "_Size";
@@ -36,7 +36,7 @@ namespace GarraTix
         /// coordinates and sizes count as unset and keep the designer values, which also skips
         /// positions at the left or top screen edge.
         /// </summary>
-        public static void SetFormPosition(Form f)
+        public static void SetFormPosition(this Form f)
         {
             string settingsKeyLocation = f.Name + "_Location";
             string settingsKeySize = f.Name + "_Size";
@@ -90,7 +90,7 @@ namespace GarraTix
         /// <summary>
         /// Widths are stored as one comma-separated string in column order, e.g. "120,80,200".
         /// </summary>
-        public static void SaveListViewColumnWidths(ListView lv)
+        public static void SaveListViewColumnWidths(this ListView lv)
         {
             string settingsKeyName = lv.FindForm().Name + lv.Name + "_ColumnWidths";
 

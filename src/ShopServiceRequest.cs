@@ -96,8 +96,8 @@ namespace GarraTix
         /// <summary>
         /// this() runs first, so ClientId, ShopServerUrl and ShopSiteId are loaded from settings
         /// before the switch formats them into Uri. Each type reads its own keys from parameters,
-        /// and a missing key throws KeyNotFoundException. GetCurrentUser, SearchProducts and
-        /// GetCostCenters read none and also accept null.
+        /// and a missing key throws KeyNotFoundException. GetCurrentUser and GetCostCenters read
+        /// none and also accept null.
         /// </summary>
         public ShopServiceRequest(RequestType type, Dictionary<string, string> parameters) : this()
         {
@@ -199,6 +199,7 @@ namespace GarraTix
                 case RequestType.SearchProducts:
                     Uri = string.Format(PRODUCTS_SEARCH, ShopServerUrl, ShopSiteId);
                     Method = HttpMethod.Get;
+                    UriParameter.Add("query", System.Uri.EscapeDataString(parameters["query"]));
                     break;
 
                 case RequestType.GetProductStock:
@@ -225,7 +226,7 @@ namespace GarraTix
 
             if (Method == HttpMethod.Get)
             {
-                if (Content != null && Content.ToString().Length > 0)
+                if (UriParameter.Count > 0)
                 {
                     string u = string.Empty;
                     foreach (var p in UriParameter)

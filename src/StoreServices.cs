@@ -440,7 +440,7 @@ namespace GarraTix
                         product = JsonConvert.DeserializeObject<Product>(payload);
                         if (product != null)
                         {
-                            OnMessage(new MessageEventArgs(String.Format(LocalRM.GetString("strProductSuccessfullyReceivedWithNumber"), product.Code)));
+                            OnMessage(new MessageEventArgs(String.Format(LocalRM.GetString("strProductSuccessfullyReceivedWithNumber"), product.Code, product.Name)));
                         }
                         else
                         {
@@ -467,6 +467,7 @@ namespace GarraTix
         /// 
         public async Task<Dictionary<string, Product>> SearchProducts(string searchValue)
         {
+            Dictionary<string, Product> products = null;
             if (AccessToken != null && AccessToken.Token != null)
             {
                 string payload = await GetHttpRequestPayload(new ShopServiceRequest(ShopServiceRequest.RequestType.SearchProducts, new Dictionary<string, string> { { "query", searchValue } }));
@@ -479,10 +480,14 @@ namespace GarraTix
                     }
                     else
                     {
-                        // The parsed result is not used and this method always returns null, also
-                        // after a successful search.
+                        // The found products are keyed by their code.
                         var json = JObject.Parse(payload);
-                        OnMessage(new MessageEventArgs(LocalRM.GetString("strProductSuccessfullyReceived")));
+                        products = new Dictionary<string, Product>();
+                        foreach (Product product in json["products"].ToObject<Product[]>())
+                        {
+                            products[product.Code] = product;
+                        }
+                        OnMessage(new MessageEventArgs(String.Format(LocalRM.GetString("strProductSuccessfullyReceived"), String.Join(", ", products.Keys))));
                     }
                 }
                 else
@@ -490,7 +495,7 @@ namespace GarraTix
                     OnMessage(new MessageEventArgs(LocalRM.GetString("strErrorWhileSearchingProducts")));
                 }
             }
-            return null;
+            return products;
         }
 
         /// <summary>
