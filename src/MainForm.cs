@@ -281,7 +281,7 @@ namespace GarraTix
             {
                 positionErrors.Add(LocalRM.GetString("strPositionNotAvailableInShop"));
             }
-            if(!SalesRepMode && this.CostCenters != null && !this.CostCenters.ContainsKey(position.CostCenter))
+            if(!SalesRepMode && this.CostCenters != null && this.CostCenters.Count > 0 && !this.CostCenters.ContainsKey(position.CostCenter))
             {
                 positionErrors.Add(LocalRM.GetString("strPositionCostCenterNotExisting"));
             }
@@ -715,7 +715,7 @@ namespace GarraTix
             {
                 foreach (var shopCart in ShopCarts)
                 {
-                    foreach (TabPage tabPage in PositionsTabControl.TabPages.Cast<TabPage>().ToList())
+                    foreach (TabPage tabPage in PositionsTabControl.TabPages)
                     {
                         if ((string)tabPage.Tag == shopCart.Value.Id)
                         {
@@ -1024,7 +1024,7 @@ namespace GarraTix
 
                 if (await this.ShopService.DeleteProductsFromCart((string)tabPage.Tag, positionNumbers.ToArray()))
                 {
-                    foreach (Object lvCartPosition in listView.SelectedItems.Cast<ListViewItem>().ToList())
+                    foreach (Object lvCartPosition in listView.SelectedItems)
                     {
                         listView.Items.Remove((ListViewItem)lvCartPosition);
                     }

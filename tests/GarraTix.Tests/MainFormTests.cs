@@ -248,6 +248,7 @@ namespace GarraTix.Tests
                     "{\"No\":\"4712\",\"Qty\":3,\"Cc\":\"\",\"CustomerNumber\":\"\"}",
                     "{\"No\":\"4713\",\"Qty\":0,\"Cc\":\"\",\"CustomerNumber\":\"\"}"));
                 Assert.Equal(1, Get<TabControl>(form, "PositionsTabControl").TabPages.Count);
+                Assert.All(Get<ListView>(form, "ScannedPositionsListView").Items.Cast<ListViewItem>(), i => Assert.Equal(Color.Black, i.ForeColor));
                 Settings.Default.EmptyListAfterOrderTransmission = true;
 
                 Call(form, "ScannedPositionsToShopButton_Click");
@@ -332,12 +333,12 @@ namespace GarraTix.Tests
                     "{\"No\":\"4712\",\"Qty\":1,\"Cc\":\"\",\"CustomerNumber\":\"\"}"));
                 ListView listView = Get<ListView>(form, "ScannedPositionsListView");
 
-                Call(form, "SortOrderByArticleAscendingToolStripMenuItem_Click");
-                Assert.Equal(new[] { "4711", "4712", "4713" }, ListedNumbers(form));
                 Call(form, "SortOrderByArticleDescendingToolStripMenuItem_Click");
                 Assert.Equal(new[] { "4713", "4712", "4711" }, ListedNumbers(form));
+                Call(form, "SortOrderByArticleAscendingToolStripMenuItem_Click");
+                Assert.Equal(new[] { "4711", "4712", "4713" }, ListedNumbers(form));
 
-                listView.Items[2].Selected = true;
+                listView.Items[0].Selected = true;
                 Call(form, "DeleteSelectedPositionsToolStripMenuItem_Click");
                 Assert.Equal(new[] { "4713", "4712" }, ScannedPositions(form).Select(p => p.Number));
                 Call(form, "SortOrderByArticleOrderScannerToolStripMenuItem_Click");
@@ -419,33 +420,39 @@ namespace GarraTix.Tests
         }
 
         [Fact]
-        public void FileNewLogin_DropsTokenClearsCartsAndAsksForLogin()
+        public void FileNewLogin_DropsTokenAndCartsThenWorksForTheNewUser()
         {
             OnUiThread(() =>
             {
                 CurrentCart(SignIn("10001", "kunde1"), true);
-                MainForm form = Start("10001", "kunde1");
+                MainForm form = Start("10001", "kunde1", Positions("{\"No\":\"4712\",\"Qty\":1,\"Cc\":\"\",\"CustomerNumber\":\"\"}"));
                 Assert.Equal(2, Get<TabControl>(form, "PositionsTabControl").TabPages.Count);
                 bool loginAsked = false;
                 System.Windows.Forms.Timer timer = new System.Windows.Forms.Timer { Interval = 50 };
                 timer.Tick += (s, e) =>
                 {
                     LoginForm loginForm = Application.OpenForms.OfType<LoginForm>().FirstOrDefault();
-                    if (loginForm != null)
+                    if (loginForm != null && !loginAsked)
                     {
                         loginAsked = true;
                         Assert.Null(Settings.Default.AccessToken);
                         Assert.Equal(1, Get<TabControl>(form, "PositionsTabControl").TabPages.Count);
-                        loginForm.Close();
+                        loginForm.Controls["UsernameTextBox"].Text = "10008";
+                        loginForm.Controls["PasswordTextBox"].Text = "kunde8";
+                        ((Button)loginForm.Controls["OkButton"]).PerformClick();
                     }
                 };
                 timer.Start();
 
                 Call(form, "FileNewShopAccessTokenToolStripMenuItem_Click");
+                PumpUntil(() => Status(form).Any(s => s.Contains("Kein Warenkorb")));
                 timer.Stop();
-
                 Assert.True(loginAsked);
+
+                Call(form, "ScannedPositionsToShopButton_Click");
+                PumpUntil(() => Get<TabControl>(form, "PositionsTabControl").TabPages.Count == 2 && CartListView(form).Items.Count == 1);
                 form.Close();
+                Assert.Equal("10008", Settings.Default.ShopUsername);
             });
         }
 
