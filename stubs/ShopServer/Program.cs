@@ -24,9 +24,9 @@ app.Urls.Add("https://localhost:9002");
 IResult Errors(string type, string message) =>
     Results.Json(new JsonObject { ["errors"] = new JsonArray(new JsonObject { ["type"] = type, ["message"] = message }) }, statusCode: 400);
 
-IResult Token(Session login)
+IResult Token(string login, string customer)
 {
-    var session = new Session(login.Login, login.Customer, Guid.NewGuid().ToString(), Guid.NewGuid().ToString(), DateTime.UtcNow.AddHours(12));
+    var session = new Session(login, customer, Guid.NewGuid().ToString(), Guid.NewGuid().ToString(), DateTime.UtcNow.AddHours(12));
     tokens[session.Token] = session;
     refreshTokens[session.Refresh] = session;
     return Results.Json(new JsonObject
@@ -48,7 +48,7 @@ app.MapPost("/authorizationserver/oauth/token", (HttpRequest request) =>
             string refresh = form["refresh_token"];
             if (refresh == null || !refreshTokens.Remove(refresh, out var old))
                 return Results.Json(new JsonObject { ["error"] = "invalid_grant", ["error_description"] = "Invalid refresh token: " + refresh }, statusCode: 400);
-            return Token(old);
+            return Token(old.Login, old.Customer);
         }
         string username = form["username"], password = form["password"];
         string customer = null;
@@ -70,7 +70,7 @@ app.MapPost("/authorizationserver/oauth/token", (HttpRequest request) =>
         }
         if (!valid)
             return Results.Json(new JsonObject { ["error"] = "invalid_grant", ["error_description"] = "Bad credentials" }, statusCode: 400);
-        return Token(new Session(username, customer, null, null, DateTime.MinValue));
+        return Token(username, customer);
     }
 });
 
