@@ -185,7 +185,7 @@ namespace GarraTix
         /// </summary>
         private void AddMessage(object sender, MessageEventArgs e)
         {
-            StatusListBox.Items.Insert(0, DateTime.Now.ToString("dd.MM.yyyy hh:mm")+": "+e.Message);
+            StatusListBox.Items.Insert(0, DateTime.Now.ToString("dd.MM.yyyy HH:mm")+": "+e.Message);
         }
 
 
@@ -789,6 +789,7 @@ namespace GarraTix
                                 lvItem.SubItems.Add(orderEntry.Product.Name);
                                 lvItem.SubItems.Add(orderEntry.Quantity.ToString());
                                 lvItem.SubItems.Add(orderEntry.TotalPrice.Value.ToString());
+                                lvItem.SubItems.Add(this.CostCenters != null && orderEntry.CostCenter!=null && this.CostCenters.ContainsKey(orderEntry.CostCenter.Number) ? this.CostCenters[orderEntry.CostCenter.Number].Name : "");
 
                                 listViewCartPositions.Items.Add(lvItem);
                             }

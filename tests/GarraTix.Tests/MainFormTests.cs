@@ -285,20 +285,21 @@ namespace GarraTix.Tests
             OnUiThread(() =>
             {
                 MainForm form = Start("10005", "kunde5", Positions(
-                    "{\"No\":\"4712\",\"Qty\":1,\"Cc\":\"\",\"CustomerNumber\":\"\"}",
+                    "{\"No\":\"4712\",\"Qty\":1,\"Cc\":\"KS500\",\"CustomerNumber\":\"\"}",
                     "{\"No\":\"4713\",\"Qty\":4,\"Cc\":\"\",\"CustomerNumber\":\"\"}"));
                 ListView listView = Get<ListView>(form, "ScannedPositionsListView");
 
                 listView.Items[0].Selected = true;
                 Call(form, "AddPositionToCartToolStripMenuItem_Click");
                 PumpUntil(() => Get<TabControl>(form, "PositionsTabControl").TabPages.Count == 2 && CartListView(form).Items.Count == 1);
+                Assert.Equal("Versand", CartListView(form).Items[0].SubItems[5].Text);
 
                 listView.Items[0].Selected = false;
                 listView.Items[1].Selected = true;
                 Call(form, "AddPositionToCartToolStripMenuItem_Click");
                 PumpUntil(() => CartListView(form).Items.Count == 2);
 
-                Assert.Equal(new[] { "4712/1", "4713/4" }, CartListView(form).Items.Cast<ListViewItem>().Select(i => i.SubItems[1].Text + "/" + i.SubItems[3].Text));
+                Assert.Equal(new[] { "4712/1/Versand", "4713/4/" }, CartListView(form).Items.Cast<ListViewItem>().Select(i => i.SubItems[1].Text + "/" + i.SubItems[3].Text + "/" + i.SubItems[5].Text));
                 form.Close();
             });
         }
