@@ -497,7 +497,7 @@ namespace GarraTix
             if (contextlv.SelectedItems.Count > 0)
             {
                 OrderEntry orderEntry = (OrderEntry)contextlv.SelectedItems[0].Tag;
-                Process.Start("https://" + Settings.Default.ShopServerUrlRelease + "/de" + orderEntry.Product.Uri);
+                OpenUrl("https://" + Settings.Default.ShopServerUrlRelease + "/de" + orderEntry.Product.Uri);
             }
         }
 
@@ -1265,19 +1265,32 @@ namespace GarraTix
         /// </summary>
         private void CallShop()
         {
-            ProcessStartInfo startInfo = new ProcessStartInfo
-            {
-                UseShellExecute = true
-            };
             if (SalesRepMode)
             {
-                startInfo.FileName = "https://" + Settings.Default.ShopServerUrlRelease + "?asm=true";
+                OpenUrl("https://" + Settings.Default.ShopServerUrlRelease + "?asm=true");
             }
             else
             {
-                startInfo.FileName = "https://" + Settings.Default.ShopServerUrlRelease + "/checkout";
+                OpenUrl("https://" + Settings.Default.ShopServerUrlRelease + "/checkout");
             }
-            Process.Start(startInfo);
+        }
+
+
+
+
+        /// <summary>
+        /// Open url in the system's browser (xdg-open on Unix, shell execute elsewhere)
+        /// </summary>
+        private void OpenUrl(string url)
+        {
+            if (Environment.OSVersion.Platform == PlatformID.Unix)
+            {
+                Process.Start(new ProcessStartInfo("xdg-open", url) { UseShellExecute = false });
+            }
+            else
+            {
+                Process.Start(new ProcessStartInfo { FileName = url, UseShellExecute = true });
+            }
         }
 
 

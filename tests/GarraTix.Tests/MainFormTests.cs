@@ -2,6 +2,7 @@ using System;
 using System.Collections.Concurrent;
 using System.Collections.Generic;
 using System.ComponentModel;
+using System.Diagnostics;
 using System.Drawing;
 using System.IO;
 using System.Linq;
@@ -116,6 +117,35 @@ namespace GarraTix.Tests
         private static string[] ListedNumbers(MainForm form)
         {
             return Get<ListView>(form, "ScannedPositionsListView").Items.Cast<ListViewItem>().Select(i => i.Text).ToArray();
+        }
+
+        /// <summary>
+        /// Puts an xdg-open first on this process's PATH that writes the URL it is given to the
+        /// returned file, as a browser would be handed it.
+        /// </summary>
+        private static string XdgOpenLog()
+        {
+            string folder = Path.Combine(Path.GetTempPath(), Guid.NewGuid().ToString());
+            Directory.CreateDirectory(folder);
+            File.WriteAllText(Path.Combine(folder, "xdg-open"), "#!/bin/sh\necho \"$1\" > \"$0.tmp\" && mv \"$0.tmp\" \"$0.log\"\n");
+            Process.Start("chmod", "+x " + Path.Combine(folder, "xdg-open")).WaitForExit();
+            Environment.SetEnvironmentVariable("PATH", folder + ":" + Environment.GetEnvironmentVariable("PATH"));
+            return Path.Combine(folder, "xdg-open.log");
+        }
+
+        private static string OpenedUrl(string log)
+        {
+            PumpUntil(() => File.Exists(log));
+            return File.ReadAllText(log).Trim();
+        }
+
+        /// <summary>
+        /// Opens the list view's context menu as a right click does, so that it knows its source control.
+        /// </summary>
+        private static void ShowContextMenu(ListView listView)
+        {
+            Point point = listView.PointToScreen(new Point(5, 5));
+            typeof(Control).GetMethod("WndProc", Private).Invoke(listView, new object[] { Message.Create(listView.Handle, 0x7B, listView.Handle, (IntPtr)((point.Y << 16) | point.X)) });
         }
 
         private static ListView CartListView(MainForm form)
@@ -387,8 +417,7 @@ namespace GarraTix.Tests
                 MainForm form = Start("10003", "kunde3");
                 ListView cartListView = CartListView(form);
                 cartListView.Items[0].Selected = true;
-                Point point = cartListView.PointToScreen(new Point(5, 5));
-                typeof(Control).GetMethod("WndProc", Private).Invoke(cartListView, new object[] { Message.Create(cartListView.Handle, 0x7B, cartListView.Handle, (IntPtr)((point.Y << 16) | point.X)) });
+                ShowContextMenu(cartListView);
 
                 Get<ToolStripMenuItem>(form, "DeleteSelectedCartPositionToolStripMenuItem").PerformClick();
                 PumpUntil(() => cartListView.Items.Count == 1);
@@ -397,6 +426,45 @@ namespace GarraTix.Tests
                 form.Close();
             });
             Assert.Equal(new[] { "4711" }, CurrentCart(shopService, false).Entries.Select(e => e.Product.Code));
+        }
+
+        [Fact]
+        public void CallShopButton_OpensCheckout_AndAsmForSalesRep()
+        {
+            OnUiThread(() =>
+            {
+                MainForm form = Start("10002", "kunde2");
+                string log = XdgOpenLog();
+                Call(form, "CallShopButton_Click");
+                Assert.Equal("https://localhost:9002/checkout", OpenedUrl(log));
+                form.Close();
+
+                MainForm admForm = Start("vertrieb", "vertrieb1");
+                log = XdgOpenLog();
+                Call(admForm, "CallShopButton_Click");
+                Assert.Equal("https://localhost:9002?asm=true", OpenedUrl(log));
+                admForm.Close();
+            });
+        }
+
+        [Fact]
+        public void CartTabShowUrl_OpensTheProductPage()
+        {
+            ShopService shopService = SignIn("10003", "kunde3");
+            Cart cart = CurrentCart(shopService, true);
+            Assert.True(Task.Run(() => shopService.AddScanPositionsToCart(cart.Id, new List<ScanPosition> { new ScanPosition { Number = "4711", Quantity = 10, CostCenter = "" } })).Result);
+            OnUiThread(() =>
+            {
+                MainForm form = Start("10003", "kunde3");
+                ListView cartListView = CartListView(form);
+                cartListView.Items[0].Selected = true;
+                ShowContextMenu(cartListView);
+
+                string log = XdgOpenLog();
+                Get<ToolStripMenuItem>(form, "SelectedCartPositionShowUrlToolStripMenuItem").PerformClick();
+                Assert.Equal("https://localhost:9002/de/p/4711", OpenedUrl(log));
+                form.Close();
+            });
         }
 
         [Fact]
