@@ -1,6 +1,6 @@
 using System;
+using System.IO;
 using System.Reflection;
-using System.Threading;
 using System.Windows.Forms;
 
 namespace GarraTix
@@ -9,6 +9,7 @@ namespace GarraTix
     {
         /// <summary>
         /// Der Haupteinstiegspunkt für die Anwendung; ein zweiter Start meldet sich und endet.
+        /// Die Sperre auf GarraTix/GarraTix.lock im lokalen Anwendungsdatenordner gilt über Prozesse hinweg.
         /// </summary>
         [STAThread]
         static void Main()
@@ -16,10 +17,15 @@ namespace GarraTix
             Application.EnableVisualStyles();
             Application.SetCompatibleTextRenderingDefault(false);
 
-            bool createdNew;
-            using (Mutex mutex = new Mutex(true, "GarraTix.SingleInstance", out createdNew))
+            string folder = Path.Combine(Environment.GetFolderPath(Environment.SpecialFolder.LocalApplicationData), "GarraTix");
+            Directory.CreateDirectory(folder);
+            using (FileStream lockFile = new FileStream(Path.Combine(folder, "GarraTix.lock"), FileMode.OpenOrCreate, FileAccess.ReadWrite, FileShare.ReadWrite))
             {
-                if (!createdNew)
+                try
+                {
+                    lockFile.Lock(0, 1);
+                }
+                catch (IOException)
                 {
                     System.Resources.ResourceManager localRM = new System.Resources.ResourceManager("GarraTix.StringResources", Assembly.GetExecutingAssembly());
                     MessageBox.Show(localRM.GetString("strYouCanOnlyRunOneInstance"), Application.ProductName, MessageBoxButtons.OK, MessageBoxIcon.Information);
