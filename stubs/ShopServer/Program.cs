@@ -1,16 +1,21 @@
 // STAND-IN for the shop's OCC web service and OAuth server, which cannot be had here.
 // A small working replacement on https://localhost:9002 that serves what GarraTix's
 // ShopServiceRequest sends. Users, products and cost centers come from shopdata.json beside it;
-// carts and tokens live in memory. A user name "<customer>_<salesrep>" signs in with the sales
-// rep's password and acts for that customer.
+// carts live in memory; the issued tokens are kept in the JSON file that GARRATIX_SHOP_SESSIONS
+// names, so that they survive a restart. A user name "<customer>_<salesrep>" signs in with the
+// sales rep's password and acts for that customer.
+using System.Text.Json;
 using System.Text.Json.Nodes;
 
 var data = JsonNode.Parse(File.ReadAllText(Path.Combine(AppContext.BaseDirectory, "shopdata.json")));
 var customers = data["customers"].AsArray().ToDictionary(c => (string)c["uid"]);
 var salesReps = data["salesReps"].AsArray().ToDictionary(r => (string)r["uid"]);
 var products = data["products"].AsArray().ToDictionary(p => (string)p["code"]);
-var tokens = new Dictionary<string, Session>();
-var refreshTokens = new Dictionary<string, Session>();
+var sessionsFile = Environment.GetEnvironmentVariable("GARRATIX_SHOP_SESSIONS");
+var saved = sessionsFile != null && File.Exists(sessionsFile)
+    ? JsonSerializer.Deserialize<Dictionary<string, Session[]>>(File.ReadAllText(sessionsFile)) : null;
+var tokens = (saved?["tokens"] ?? []).Where(s => s.Expiry > DateTime.UtcNow).ToDictionary(s => s.Token);
+var refreshTokens = (saved?["refreshTokens"] ?? []).Where(s => s.Expiry > DateTime.UtcNow).ToDictionary(s => s.Refresh);
 var carts = new Dictionary<string, List<ShopCart>>();
 var gate = new object();
 int nextCartCode = 100000;
@@ -29,6 +34,8 @@ IResult Token(string login, string customer)
     var session = new Session(login, customer, Guid.NewGuid().ToString(), Guid.NewGuid().ToString(), DateTime.UtcNow.AddHours(12));
     tokens[session.Token] = session;
     refreshTokens[session.Refresh] = session;
+    if (sessionsFile != null)
+        File.WriteAllText(sessionsFile, JsonSerializer.Serialize(new { tokens = tokens.Values, refreshTokens = refreshTokens.Values }));
     return Results.Json(new JsonObject
     {
         ["access_token"] = session.Token, ["token_type"] = "bearer", ["refresh_token"] = session.Refresh,

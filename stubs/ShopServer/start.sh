@@ -1,7 +1,8 @@
 #!/usr/bin/env bash
 # Starts the shop stand-in (stubs/ShopServer) on https://localhost:9002 in the background:
 # makes a self-signed certificate for localhost unless one exists, trusts it (system and Mono),
-# (re)starts the server with fresh in-memory carts and waits until it answers.
+# (re)starts the server with fresh in-memory carts, keeping the issued tokens in
+# sessions.json in the state folder, and waits until it answers.
 set -euo pipefail
 here="$(cd "$(dirname "$0")" && pwd)"
 state="${GARRATIX_SHOP_DIR:-$HOME/.garratix-shop}"
@@ -24,6 +25,7 @@ fi
 dotnet build "$here/ShopServer.csproj" -o "$state/bin" -nologo -v q >/dev/null
 Kestrel__Certificates__Default__Path="$state/localhost.crt" \
 Kestrel__Certificates__Default__KeyPath="$state/localhost.key" \
+GARRATIX_SHOP_SESSIONS="$state/sessions.json" \
   nohup dotnet "$state/bin/ShopServer.dll" > "$state/server.log" 2>&1 &
 echo $! > "$state/server.pid"
 
