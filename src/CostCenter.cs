@@ -14,7 +14,7 @@ namespace GarraTix
         public string Name { get; set; }
 
         [JsonProperty(PropertyName = "active", NullValueHandling = NullValueHandling.Ignore)]
-        public bool Active { get; set; }
+        public bool? Active { get; set; }
 
         /// <summary>
         /// Only the code is set, so name and active keep their defaults until filled by

@@ -727,7 +727,7 @@ namespace GarraTix
                     newTabPage.Tag = shopCart.Value.Id;
 
                     PositionsTabControl.TabPages.Add(newTabPage);                    
-                    PositionsTabControl.TabIndex = 1;
+                    PositionsTabControl.SelectedIndex = 1;
 
                     ListView listViewCartPositions = (ListView)newTabPage.Controls["CartPositions"];
 
@@ -1052,7 +1052,9 @@ namespace GarraTix
                     Dictionary< string, Product> productBuffer = new Dictionary<string, Product>();
 
 
-                    foreach (ScanPosition position in this.ScannedPositions)
+                    // A copy is walked, so positions added or deleted while a request is awaited
+                    // do not end the loop; added ones are synced by the call that follows.
+                    foreach (ScanPosition position in this.ScannedPositions.ToList())
                     {
                         if(!noCache && position.LatestShopSync != new DateTime() 
                             && position.LatestShopSync>=DateTime.Now.AddDays(-1))
@@ -1469,6 +1471,7 @@ namespace GarraTix
                     {
                         if (!await this.ShopService.CreateUserCart())
                         {
+                            this.Cursor = Cursors.Default;
                             return false;
                         }
                         await GetAndDisplayCurrentCart();

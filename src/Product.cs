@@ -27,11 +27,13 @@ namespace GarraTix
         public bool AvailableForPickup { get; set; }
 
         /// <summary>
-        /// Newtonsoft treats this dotted name as one literal key, not a path into a nested stock
-        /// object.
+        /// Filled from stockLevel in the nested stock object.
         /// </summary>
-        [JsonProperty(PropertyName = "stock.stockLevel")]
+        [JsonIgnore]
         public int StockLevel { get; set; }
+
+        [JsonProperty(PropertyName = "stock")]
+        private Newtonsoft.Json.Linq.JObject Stock { set { StockLevel = (int?)value?["stockLevel"] ?? 0; } }
 
         [JsonProperty(PropertyName = "url")]
         public string Uri { get; set; }

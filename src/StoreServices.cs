@@ -157,10 +157,11 @@ namespace GarraTix
                             payload = "{ \"error\": \"503\", \"error_description\": \"Service unavailable\" }";
                             break;
                         default:
-                            // Other status codes keep whatever body the server sent, which may be
-                            // empty or not match the error shape, so callers may see no error at
-                            // all.
+                            // Other status codes get the same error object with their number and
+                            // name, so a body of another shape, such as a proxy's HTML page, is
+                            // never handed to the callers' JSON parsing.
                             Console.WriteLine("HttpRequestException: " + response.StatusCode.ToString() + " " + requestMessage.RequestUri);
+                            payload = "{ \"error\": \"" + (int)response.StatusCode + "\", \"error_description\": \"" + response.StatusCode.ToString() + "\" }";
                             break;
                     }
                 }
@@ -215,7 +216,7 @@ namespace GarraTix
                     }
                     else
                     {
-                        OnMessage(new MessageEventArgs(LocalRM.GetString("strLoginDataRetrievalSuccessful")));
+                        OnMessage(new MessageEventArgs(LocalRM.GetString("strErrorWhileRequestingLoginData")));
                     }
                 }
             }
@@ -252,7 +253,7 @@ namespace GarraTix
                     }
                     else
                     {
-                        OnMessage(new MessageEventArgs(LocalRM.GetString("strLoginDataRetrievalSuccessful")));
+                        OnMessage(new MessageEventArgs(LocalRM.GetString("strErrorWhileRequestingLoginData")));
                     }
                 }
             }

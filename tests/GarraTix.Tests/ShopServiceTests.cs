@@ -1,5 +1,13 @@
+using System;
 using System.Collections.Generic;
+using System.Diagnostics;
+using System.IO;
 using System.Linq;
+using System.Net;
+using System.Net.Security;
+using System.Net.Sockets;
+using System.Security.Cryptography.X509Certificates;
+using System.Text;
 using System.Threading.Tasks;
 using Xunit;
 
@@ -26,6 +34,46 @@ namespace GarraTix.Tests
         {
             Assert.True(await shopService.CreateUserCart());
             return await shopService.GetCustomerCurrentCart();
+        }
+
+        /// <summary>
+        /// Points the shop settings, while the body runs, at a local server that answers every
+        /// request with 502 and an HTML page, as a proxy in front of a shop that is down does. It
+        /// serves the stand-in's trusted localhost certificate.
+        /// </summary>
+        private static async Task BehindBadGateway(Func<Task> body)
+        {
+            string state = Environment.GetEnvironmentVariable("GARRATIX_SHOP_DIR") ?? Path.Combine(Environment.GetEnvironmentVariable("HOME"), ".garratix-shop");
+            string pfx = Path.Combine(Path.GetTempPath(), Guid.NewGuid() + ".pfx");
+            Process.Start("openssl", $"pkcs12 -export -in {state}/localhost.crt -inkey {state}/localhost.key -out {pfx} -passout pass: -keypbe PBE-SHA1-3DES -certpbe PBE-SHA1-3DES -macalg sha1").WaitForExit();
+            X509Certificate2 certificate = new X509Certificate2(pfx, "");
+            TcpListener listener = new TcpListener(IPAddress.Loopback, 0);
+            listener.Start();
+            Task server = Task.Run(() =>
+            {
+                byte[] page = Encoding.ASCII.GetBytes("HTTP/1.1 502 Bad Gateway\r\nContent-Type: text/html\r\nContent-Length: 41\r\nConnection: close\r\n\r\n<html><body>502 Bad Gateway</body></html>");
+                while (true)
+                {
+                    using (TcpClient client = listener.AcceptTcpClient())
+                    using (SslStream ssl = new SslStream(client.GetStream()))
+                    {
+                        ssl.AuthenticateAsServer(certificate);
+                        StreamReader reader = new StreamReader(ssl);
+                        while (reader.ReadLine().Length > 0) { }
+                        ssl.Write(page);
+                    }
+                }
+            });
+            Properties.Settings.Default["ShopServerUrlRelease"] = "localhost:" + ((IPEndPoint)listener.LocalEndpoint).Port;
+            try
+            {
+                await body();
+            }
+            finally
+            {
+                Properties.Settings.Default["ShopServerUrlRelease"] = "localhost:9002";
+                listener.Stop();
+            }
         }
 
         [Fact]
@@ -162,6 +210,23 @@ namespace GarraTix.Tests
 
             Assert.Equal(new[] { "KS100", "KS200" }, costCenters.Keys);
             Assert.Equal("Lager", costCenters["KS200"].Name);
+        }
+
+        [Fact]
+        public async Task UnlistedStatusWithHtmlPage_IsReportedAsError()
+        {
+            await BehindBadGateway(async () =>
+            {
+                ShopService shopService = new ShopService(new ShopServiceAccessToken("token", "bearer", DateTime.Now.AddHours(1)));
+                shopService.Message += (s, e) => Messages.Add(e.Message);
+
+                Assert.Null(await shopService.GetProduct("4711"));
+                Assert.StartsWith("Error while Retrieval of Product Data:", Messages.Last());
+                Assert.EndsWith("BadGateway", Messages.Last());
+
+                Assert.False(await shopService.DeleteProductsFromCart("00100000", new[] { 0 }));
+                Assert.StartsWith("Die Warenposition konnte nicht", Messages.Last());
+            });
         }
 
         [Fact]
