@@ -64,6 +64,7 @@ namespace GarraTix.Tests
                     }
                 }
             });
+            object shopServer = Properties.Settings.Default["ShopServerUrlRelease"];
             Properties.Settings.Default["ShopServerUrlRelease"] = "localhost:" + ((IPEndPoint)listener.LocalEndpoint).Port;
             try
             {
@@ -71,7 +72,7 @@ namespace GarraTix.Tests
             }
             finally
             {
-                Properties.Settings.Default["ShopServerUrlRelease"] = "localhost:9002";
+                Properties.Settings.Default["ShopServerUrlRelease"] = shopServer;
                 listener.Stop();
             }
         }
