@@ -49,7 +49,7 @@ namespace GarraTix.Tests
             X509Certificate2 certificate = new X509Certificate2(pfx, "");
             TcpListener listener = new TcpListener(IPAddress.Loopback, 0);
             listener.Start();
-            Task server = Task.Run(() =>
+            Task.Run(() =>
             {
                 byte[] page = Encoding.ASCII.GetBytes("HTTP/1.1 502 Bad Gateway\r\nContent-Type: text/html\r\nContent-Length: 41\r\nConnection: close\r\n\r\n<html><body>502 Bad Gateway</body></html>");
                 while (true)
