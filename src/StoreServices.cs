@@ -709,14 +709,13 @@ namespace GarraTix
             set;
         }
         [JsonProperty(PropertyName = "expires_in")]
-        public int ExpiresInDays
+        public int ExpiresInSeconds
         {
             set
             {
-                // The received value is seconds, despite the property name: "expires_in": 3600
-                // gives an expiry one hour after the JSON was read. The value is set when
-                // deserializing, not taken from the server's clock.
-                this.TokenExpiryDate = DateTime.Now.AddSeconds(Convert.ToInt32(value));
+                // "expires_in": 3600 gives an expiry one hour after the JSON was read. The value is
+                // set when deserializing, not taken from the server's clock.
+                this.TokenExpiryDate = DateTime.Now.AddSeconds(value);
             }
         }
         [JsonProperty(PropertyName = "scope")]
