@@ -1062,24 +1062,24 @@ namespace GarraTix
                             continue;
                         }
 
-                        Product r;
+                        Product product;
 
                         if(productBuffer.ContainsKey(position.Number))
                         { 
-                            r = productBuffer[position.Number];
+                            product = productBuffer[position.Number];
                         }
                         else
                         { 
-                            r = await this.ShopService.GetProduct(position.Number);
-                            productBuffer.Add(position.Number, r);
+                            product = await this.ShopService.GetProduct(position.Number);
+                            productBuffer.Add(position.Number, product);
                         }
 
-                        if (r != null)
+                        if (product != null)
                         {
-                            position.Description = r.Name;
+                            position.Description = product.Name;
                             if (position.Quantity == 0)
                             {
-                                position.Quantity = r.Quantity;
+                                position.Quantity = product.Quantity;
                             }
                             if (position.Quantity == 0)
                             {
