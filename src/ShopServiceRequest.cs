@@ -159,7 +159,7 @@ namespace GarraTix
                 // Same Uri as GetCustomerCarts. Only the POST method, sent with no body, separates
                 // creating a cart from listing carts.
                 case RequestType.CreateUserCart:
-                    Uri = string.Format(USERS_CARTS, ShopServerUrl, ShopSiteId, parameters["username"]); ;
+                    Uri = string.Format(USERS_CARTS, ShopServerUrl, ShopSiteId, parameters["username"]);
                     Method = HttpMethod.Post;
                     break;
 

@@ -831,10 +831,9 @@ namespace GarraTix
                     return ErrorTypes.EntryNotFound;
                 default:
                     {
-                        string regex = @"";
-                        regex = @"product with code '.*' not found.";
+                        string regex = @"product with code '.*' not found.";
                         Match match = Regex.Match(errorDescription, regex, RegexOptions.IgnoreCase);
-                        if (match.Success) { return ErrorTypes.ProductNotFound; };
+                        if (match.Success) { return ErrorTypes.ProductNotFound; }
                     }
                     break;
             }
@@ -844,7 +843,7 @@ namespace GarraTix
                 // invalid refresh token.
                 string regex = @"Invalid refresh token: .*.";
                 Match match = Regex.Match(errorDescription, regex, RegexOptions.IgnoreCase);
-                if (match.Success) { return ErrorTypes.RefreshTokenNotValid; };
+                if (match.Success) { return ErrorTypes.RefreshTokenNotValid; }
             }
 
             return ErrorTypes.Unknown;
