@@ -1029,6 +1029,7 @@ namespace GarraTix
                     {
                         listView.Items.Remove((ListViewItem)lvCartPosition);
                     }
+                    await UpdateCurrentCart();
                 }
 
                 this.Cursor = Cursors.Default;

@@ -423,9 +423,15 @@ namespace GarraTix.Tests
                 PumpUntil(() => cartListView.Items.Count == 1);
 
                 Assert.Equal("4711", cartListView.Items[0].SubItems[1].Text);
+                PumpUntil(() => cartListView.Items[0].Text == "0");
+
+                cartListView.Items[0].Selected = true;
+                ShowContextMenu(cartListView);
+                Get<ToolStripMenuItem>(form, "DeleteSelectedCartPositionToolStripMenuItem").PerformClick();
+                PumpUntil(() => cartListView.Items.Count == 0);
                 form.Close();
             });
-            Assert.Equal(new[] { "4711" }, CurrentCart(shopService, false).Entries.Select(e => e.Product.Code));
+            Assert.Empty(CurrentCart(shopService, false).Entries);
         }
 
         [Fact]
